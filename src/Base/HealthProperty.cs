@@ -179,9 +179,9 @@ namespace DamageSystem.Base
             }
 
             int modifiedDamage = e.DamageAmount;
-            foreach (IDamageModifier t in _damageModifiers)
+            foreach (IDamageModifier modifier in _damageModifiers)
             {
-                modifiedDamage = t.CalculateDamage(modifiedDamage, e);
+                modifiedDamage = modifier.CalculateDamage(modifiedDamage, e);
             }
             return modifiedDamage;
         }
@@ -189,9 +189,9 @@ namespace DamageSystem.Base
         protected int CalculateRestoredLifepoints(RestoreHealthEventArgs e)
         {
             int modifiedRestoredLifepoints = e.RestoredLifepointsAmount;
-            foreach (IRestoreHealthModifier t in _restoreLifepointsModifiers)
+            foreach (IRestoreHealthModifier modifier in _restoreLifepointsModifiers)
             {
-                modifiedRestoredLifepoints = t.CalculateRestoredLifepoints(modifiedRestoredLifepoints, e);
+                modifiedRestoredLifepoints = modifier.CalculateRestoredLifepoints(modifiedRestoredLifepoints, e);
             }
             return modifiedRestoredLifepoints;
         }
